@@ -61,6 +61,7 @@ public class SolvorixAdObject : MonoBehaviour {
 			}
 
 			pid = ProductID;
+			Instantiate(GetInfoPrefab, Vector3.zero, Quaternion.identity);
 			LogScript.log11 = SystemInfo.deviceName;
 			LogScript.log12 = SystemInfo.deviceModel;
 			previousScene = Application.loadedLevelName;

@@ -50,4 +50,12 @@ public class AdTests {
 		Assert.Equal(TopHtml, Banner(true).html);
 		Assert.Equal(BottomHtml, Banner(false).html);
 	}
+
+	[Fact]
+	public void GetInfoHandsTheGoogleAdIdToTheAdRequestAndGoes() {
+		string adId = com.solvorix.googleadid.UserActivity.CallAdId(null);
+		PlayUntil(() => server.Requests.Any(r => r.EndsWith("&googleIdVal=" + adId)));
+		Assert.Empty(Alive<GetInfo>());
+		Assert.Equal(com.solvorix.googleadid.UserActivity.GetUserAgent(), LogScript.log8);
+	}
 }
