@@ -11,29 +11,29 @@ public static class Scene {
 	/// Builds the prefabs and the levels Level1 and Level2, and loads Level1 in the next frame.
 	/// </summary>
 	public static void Build(string productId) {
-		GameObject banner = new GameObject("AdBanner");
+		GameObject banner = new GameObject();
 		banner.tag = "Ad_Solvorix1234";
 		banner.AddComponent<AdScript>();
-		GameObject adManager = new GameObject("AdManager");
+		GameObject adManager = new GameObject();
 		AccessServer accessServer = adManager.AddComponent<AccessServer>();
 		accessServer.TopAd = banner;
 		accessServer.BottomAd = banner;
-		GameObject getInfo = new GameObject("GetInfo");
+		GameObject getInfo = new GameObject();
 		getInfo.AddComponent<GetInfo>();
 
 		Engine.levels["Level1"] = () => {
-			SolvorixAdObject controller = new GameObject("SolvorixAdObject").AddComponent<SolvorixAdObject>();
+			SolvorixAdObject controller = new GameObject().AddComponent<SolvorixAdObject>();
 			controller.ProductID = productId;
 			controller.Ad_DebugLog = true;
 			controller.AdManager = adManager;
 			controller.GetInfoPrefab = getInfo;
-			AdSelectScript select = new GameObject("AdSelect").AddComponent<AdSelectScript>();
+			AdSelectScript select = new GameObject().AddComponent<AdSelectScript>();
 			select.ShowTopAd = true;
 			select.ShowBottomAd = true;
 			return new GameObject[] { controller.gameObject, select.gameObject, Menu() };
 		};
 		Engine.levels["Level2"] = () => {
-			AdSelectScript select = new GameObject("AdSelect").AddComponent<AdSelectScript>();
+			AdSelectScript select = new GameObject().AddComponent<AdSelectScript>();
 			select.ShowBottomAd = true;
 			select.BottomAdCustomPos = true;
 			select.BottomAdPos = 0.25f;
@@ -43,7 +43,7 @@ public static class Scene {
 	}
 
 	static GameObject Menu() {
-		Testgui menu = new GameObject("Testgui").AddComponent<Testgui>();
+		Testgui menu = new GameObject().AddComponent<Testgui>();
 		menu.but1 = "Level1";
 		menu.but2 = "Level2";
 		return menu.gameObject;

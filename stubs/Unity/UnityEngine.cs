@@ -17,7 +17,7 @@ public class Object {
 	/// Clones the prefab's components with their field values and brings the copy alive.
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 		GameObject source = (GameObject)original;
-		GameObject copy = new GameObject(source.name) { tag = source.tag };
+		GameObject copy = new GameObject { tag = source.tag };
 		foreach (Component c in source.components) {
 			Component clone = (Component)c.MemberwiseClone();
 			clone.gameObject = copy;
@@ -49,12 +49,9 @@ public class MonoBehaviour : Component {
 }
 
 public class GameObject : Object {
-	public string name;
 	public string tag;
 	internal bool kept;
 	internal readonly List<Component> components = new List<Component>();
-
-	public GameObject(string name) { this.name = name; }
 
 	public T AddComponent<T>() where T : Component, new() {
 		T c = new T();
