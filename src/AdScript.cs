@@ -77,6 +77,7 @@ void Awake(){
 					cns=false;
 					cn=0;
 					_webView.Hide();
+					_webView.InsetsForScreenOreitation-=InsetsForScreenOreitation;
 					_webView.InsetsForScreenOreitation+=InsetsForScreenOreitation;
 					if(shudshow && !SolvorixAdObject.TempHideEnable){
 					_webView.Show();
@@ -264,6 +265,7 @@ void Awake(){
 	/// Shows the ad.
 	/// </summary>
 	public void ShowAd(){
+		if (_webView==null) return;
 		if(isTop)
 		{
 			if(SolvorixAdObject.EnableTopAds && !SolvorixAdObject.TempHideEnable){
@@ -281,6 +283,7 @@ void Awake(){
 		/// Hides the ad.
 		/// </summary>
 	public void HideAd(){
+		if (_webView==null) return;
 		if(isTop)
 		{
 			if(SolvorixAdObject.EnableTopAds)
