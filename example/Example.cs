@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using UnityEngine;
 
@@ -55,6 +57,8 @@ public static class Program {
 	/// Plays frames until standard input ends; each line read clicks the button of that label.
 	/// </summary>
 	public static void Main(string[] args) {
+		// The device trusts the ad server stand-in's certificate, as if installed on it.
+		WWW.trusted.Add(X509CertificateLoader.LoadCertificateFromFile(Path.Combine(AppContext.BaseDirectory, "ads.crt")));
 		Scene.Build(args.Length > 0 ? args[0] : "example");
 		ConcurrentQueue<string> clicks = new ConcurrentQueue<string>();
 		bool ended = false;

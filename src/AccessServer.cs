@@ -39,7 +39,7 @@ private bool TimerStart;
 		string  pid=SolvorixAdObject.pid;
 		
 		string id=SystemInfo.deviceUniqueIdentifier;
-		url="http://ads.example/ads/androidhadsreq.aspx?pid="+pid+"&imeiVal="+id+"&googleIdVal="+SolvorixAdObject.GoogleAdId;
+		url="https://ads.example/ads/androidhadsreq.aspx?pid="+pid+"&imeiVal="+id+"&googleIdVal="+SolvorixAdObject.GoogleAdId;
 		WWW www=new WWW(url);
 		yield return www;
 		try {
@@ -85,6 +85,7 @@ private bool TimerStart;
 			Debug.Log(e);
 			TimerStart=true;
 		}
+		www.Dispose();
 		LogScript.log2="AdServer: Top Bottom Created ";
 		}
 		

@@ -15,7 +15,10 @@ public class AdTests {
 	const string TopHtml = "<a href=\"https://shop.example/offer/1\">Offer one</a>";
 	const string BottomHtml = "<a href=\"https://shop.example/offer/2\">Offer two</a>";
 
-	static AdTests() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port); }
+	static AdTests() {
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
+		WWW.trusted.Add(AdServer.Certificate);
+	}
 
 	public AdTests() {
 		Engine.Clear();
@@ -66,7 +69,7 @@ public class AdTests {
 	[Fact]
 	public void AdRequestSplitsTheAnswerIntoTopAndBottomBanners() {
 		PlayUntil(() => Alive<AdScript>().Length == 2);
-		Assert.StartsWith("http://ads.example/ads/androidhadsreq.aspx?pid=pid42&imeiVal=" + SystemInfo.deviceUniqueIdentifier + "&googleIdVal=", server.Requests.Single());
+		Assert.StartsWith("https://ads.example/ads/androidhadsreq.aspx?pid=pid42&imeiVal=" + SystemInfo.deviceUniqueIdentifier + "&googleIdVal=", server.Requests.Single());
 		AdScript top = Alive<AdScript>().Single(a => a.isTop), bottom = Alive<AdScript>().Single(a => !a.isTop);
 		Assert.Equal(TopHtml, top.url);
 		Assert.Equal(BottomHtml, bottom.url);

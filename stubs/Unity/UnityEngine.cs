@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 
 namespace UnityEngine {
 
@@ -74,11 +75,22 @@ public struct Rect { public Rect(float x, float y, float width, float height) {}
 
 public class HideInInspector : Attribute {}
 
-/// A real HTTP GET; text is "" when it fails.
-public class WWW {
+/// A real HTTP GET; text is "" when it fails. Https trusts the roots in trusted alone, as a device
+/// with only those installed would.
+public class WWW : IDisposable {
+	public static readonly X509Certificate2Collection trusted = new X509Certificate2Collection();
+	readonly HttpClient client;
 	readonly System.Threading.Tasks.Task<string> request;
 
-	public WWW(string url) { request = new HttpClient().GetStringAsync(url); }
+	public WWW(string url) {
+		SocketsHttpHandler handler = new SocketsHttpHandler();
+		handler.SslOptions.CertificateChainPolicy = new X509ChainPolicy { TrustMode = X509ChainTrustMode.CustomRootTrust };
+		handler.SslOptions.CertificateChainPolicy.CustomTrustStore.AddRange(trusted);
+		client = new HttpClient(handler);
+		request = client.GetStringAsync(url);
+	}
+
+	public void Dispose() { client.Dispose(); }
 
 	public bool isDone { get { return request.IsCompleted; } }
 
