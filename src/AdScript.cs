@@ -18,9 +18,9 @@ public float CountDown;
 /// </summary>
 public bool isTop;
 /// <summary>
-/// The run once.
+/// The timer start.
 /// </summary>
-private bool RunOnce;
+private bool TimerStart;
 /// <summary>
 /// Level name
 /// </summary>
@@ -34,17 +34,17 @@ public int cn;
 /// <summary>
 /// Successful request then set true.
 /// </summary>
-private bool shudshow;
-private bool temp;
-private bool temp1;
+private bool shouldShow;
+private bool lastEnableTopAds;
+private bool lastEnableBottomAds;
 
 void Awake(){
 		DontDestroyOnLoad(this.gameObject);
 		}
 	
 	void Start () {
-	temp=SolvorixAdObject.EnableTopAds;
-	temp1=SolvorixAdObject.EnableBottomAds;
+	lastEnableTopAds=SolvorixAdObject.EnableTopAds;
+	lastEnableBottomAds=SolvorixAdObject.EnableBottomAds;
 		_webView=GetComponent<UniWebView>();
 		if (_webView==null) {
 		_webView=gameObject.AddComponent<UniWebView>();
@@ -79,7 +79,7 @@ void Awake(){
 					_webView.Hide();
 					_webView.InsetsForScreenOreitation-=InsetsForScreenOreitation;
 					_webView.InsetsForScreenOreitation+=InsetsForScreenOreitation;
-					if(shudshow && !SolvorixAdObject.TempHideEnable){
+					if(shouldShow && !SolvorixAdObject.TempHideEnable){
 					_webView.Show();
 					}
 				}
@@ -93,33 +93,33 @@ void Awake(){
 	public void EnableDisableAd(){
 	if (_webView!=null) {
 		if (isTop) {
-				if (temp!=SolvorixAdObject.EnableTopAds) {
+				if (lastEnableTopAds!=SolvorixAdObject.EnableTopAds) {
 					if (!SolvorixAdObject.EnableTopAds) {
 					_webView.Hide();
-					shudshow=false;
+					shouldShow=false;
 				}	
 					else {
 						if(!SolvorixAdObject.TempHideEnable){
 						_webView.Show();
 						}
-						shudshow=true;
+						shouldShow=true;
 					}
-					temp=SolvorixAdObject.EnableTopAds;
+					lastEnableTopAds=SolvorixAdObject.EnableTopAds;
 				}
 			}
 		else {
-				if (temp1!=SolvorixAdObject.EnableBottomAds) {
+				if (lastEnableBottomAds!=SolvorixAdObject.EnableBottomAds) {
 					if (!SolvorixAdObject.EnableBottomAds) {
 					_webView.Hide();
-					shudshow=false;
+					shouldShow=false;
 				}
 					else {
 						if(!SolvorixAdObject.TempHideEnable){
 						_webView.Show();
 						}
-						shudshow=true;
+						shouldShow=true;
 					}	
-					temp1=SolvorixAdObject.EnableBottomAds;
+					lastEnableBottomAds=SolvorixAdObject.EnableBottomAds;
 				}
 		}
 		}
@@ -211,27 +211,27 @@ void Awake(){
 				if (isTop) {
 						if (!SolvorixAdObject.EnableTopAds) {
 								_webView.Hide ();
-								shudshow = false;
+								shouldShow = false;
 						} else {
 							if(!SolvorixAdObject.TempHideEnable){
 								_webView.Show ();
 							}
-								shudshow = true;
+								shouldShow = true;
 						}
 				} else {
 						if (!SolvorixAdObject.EnableBottomAds) {
 								_webView.Hide ();
-								shudshow = false;
+								shouldShow = false;
 						} else {
 							if(!SolvorixAdObject.TempHideEnable){
 								_webView.Show ();
 							}
-								shudshow = true;
+								shouldShow = true;
 						}
 				}
 				
 		}
-	RunOnce=true;
+	TimerStart=true;
 	}
 	
 	#region TimeCounter
@@ -239,7 +239,7 @@ void Awake(){
 	/// Updates the time.
 	/// </summary>
 	private void  updateTime(){
-		if (RunOnce) {
+		if (TimerStart) {
 		CountDown-=Time.deltaTime;
 		if (CountDown<0.0f) {
 				_webView.Hide();
