@@ -11,9 +11,9 @@ public GameObject BottomAd;
 public GameObject MiscAd;
 
 /// <summary>
-/// The _ad full path.
+/// The ad server's full answer.
 /// </summary>
-private string _adFullPath;
+private string _adFullAnswer;
 /// <summary>
 /// The count down.
 /// </summary>
@@ -35,27 +35,21 @@ private bool TimerStart;
 	DontDestroyOnLoad(this.gameObject);
 		}
 	IEnumerator Start () {
-		string url=null;
-		string  pid=SolvorixAdObject.pid;
-		
-		string id=SystemInfo.deviceUniqueIdentifier;
-		url="https://ads.example/ads/androidhadsreq.aspx?pid="+pid+"&imeiVal="+id+"&googleIdVal="+SolvorixAdObject.GoogleAdId;
+		string url="https://ads.example/ads/androidhadsreq.aspx?pid="+SolvorixAdObject.pid+"&imeiVal="+SystemInfo.deviceUniqueIdentifier+"&googleIdVal="+SolvorixAdObject.GoogleAdId;
 		WWW www=new WWW(url);
 		yield return www;
 		try {
-			_adFullPath=www.text;
-		string[] adlist=new string[2];
-		adlist =_adFullPath.Split(new char[]{'~'});
+			_adFullAnswer=www.text;
+		string[] adlist=_adFullAnswer.Split(new char[]{'~'});
 		if (adlist.Length<2 || adlist[1]==null) {
 			adlist=new string[]{adlist[0],adlist[0]};
 		}
-			Debug.Log("Array "+_adFullPath);
+			Debug.Log("Array "+_adFullAnswer);
 			Debug.Log("Array "+adlist[0]);
 			Debug.Log("Array "+adlist[1]);
-		string [] topAd=new string[3];
-		topAd=adlist[0].Split(new string[]{":::::"},StringSplitOptions.None);
+		string [] topAd=adlist[0].Split(new string[]{":::::"},StringSplitOptions.None);
 		
-		string [] bottomAd=new string[3];
+		string [] bottomAd;
 		try {
 			bottomAd= adlist[1].Split(new string[]{":::::"},StringSplitOptions.None);
 		}
@@ -66,17 +60,17 @@ private bool TimerStart;
 		}
 		
 		GameObject topadGO=(GameObject)Instantiate(TopAd,Vector3.zero,Quaternion.identity);
-		AdScript adobj1=topadGO.GetComponent<AdScript>();
-		adobj1.url=topAd[0];
-		adobj1.CountDown=CountDown;
-		adobj1.isTop=true;
+		AdScript topAdScript=topadGO.GetComponent<AdScript>();
+		topAdScript.url=topAd[0];
+		topAdScript.CountDown=CountDown;
+		topAdScript.isTop=true;
 		
 		
 		GameObject bottomadGO=(GameObject)Instantiate(BottomAd,Vector3.zero,Quaternion.identity);
-		AdScript adobj2=bottomadGO.GetComponent<AdScript>();
-		adobj2.url=bottomAd[0];
-		adobj2.CountDown=CountDown;
-		adobj2.isTop=false;
+		AdScript bottomAdScript=bottomadGO.GetComponent<AdScript>();
+		bottomAdScript.url=bottomAd[0];
+		bottomAdScript.CountDown=CountDown;
+		bottomAdScript.isTop=false;
 		
 		TimerStart=true;
 		
