@@ -130,7 +130,9 @@ public class AdTests {
 	public void RefreshReplacesTheCycleAfterAdRefreshTime() {
 		PlayUntil(BothShown);
 		UnityEngine.Object[] first = Alive<AdScript>().Concat<UnityEngine.Object>(Alive<AccessServer>()).ToArray();
-		Assert.InRange(PlayUntil(() => server.Requests.Count == 2), 19.5f, 20.5f);
+		AccessServer cycle = Alive<AccessServer>().Single();
+		Assert.InRange(PlayUntil(() => !cycle), 19.5f, 20.5f);
+		PlayUntil(() => server.Requests.Count == 2);
 		Assert.All(first, o => Assert.False(o));
 		Assert.Single(Alive<AccessServer>());
 	}
