@@ -144,9 +144,9 @@ public static void HideAd()
 	GameObject[] Ads = GameObject.FindGameObjectsWithTag("Ad_Solvorix1234");
 	foreach (  GameObject Ad in Ads)
 	{
-	AdScript AdHideComponent = 	Ad.GetComponent<AdScript>();
+	AdScript AdComponent = 	Ad.GetComponent<AdScript>();
 	// Assumes every object with this tag carries an AdScript.
-	AdHideComponent.HideAd();
+	AdComponent.HideAd();
 	}
 }
 
@@ -157,8 +157,8 @@ public static void ShowAd()
 	GameObject[] Ads = GameObject.FindGameObjectsWithTag("Ad_Solvorix1234");
 	foreach (  GameObject Ad in Ads)
 	{
-		AdScript AdHideComponent = 	Ad.GetComponent<AdScript>();
-		AdHideComponent.ShowAd();
+		AdScript AdComponent = 	Ad.GetComponent<AdScript>();
+		AdComponent.ShowAd();
 	}
 }
 
